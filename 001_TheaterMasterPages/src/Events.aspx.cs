@@ -23,7 +23,7 @@ namespace Theater_MasterPages {
             string performanceId = e.CommandArgument.ToString();
             Session["SourcePage"] = "Events";
 
-            Response.Redirect("Reservation-4.aspx?performanceId=" + performanceId);
+            Response.Redirect("Reservation-5.aspx?performanceId=" + performanceId);
         }
 
         protected void btnFilterByMonth_Click(object sender, EventArgs e)

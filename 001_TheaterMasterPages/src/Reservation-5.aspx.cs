@@ -13,6 +13,8 @@ namespace Theater_MasterPages {
         decimal zonePrice;
         decimal discount;
         decimal unitPrice;
+        // Mono's System.Web has no Page.UnobtrusiveValidationMode, which Page_Load sets.
+        public new UnobtrusiveValidationMode UnobtrusiveValidationMode { get; set; }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!IsPostBack)
@@ -194,7 +196,7 @@ namespace Theater_MasterPages {
             rblZones.SelectedIndex = -1;
             chkMember.Checked = false;
             txtNoOfTickets.Text = string.Empty;
-            foreach (Control ctl in Controls)
+            foreach (Control ctl in form1.Controls)
             {
                 if (ctl is Label) 
                 {

@@ -19,13 +19,14 @@ namespace Theater
 
                 //display that list in the listbox
                 lstMyReservations.Items.Clear();
-                // The list in session is assumed to exist here; a first visit without any booking
-                // in session would fail on the null list.
-                foreach (var reservation in myReservations)
+                if (myReservations != null)
                 {
-                    // The listbox rows follow the session list one to one, so a selected row index
-                    // is also the index into the session list.
-                    lstMyReservations.Items.Add(reservation.ToString());
+                    foreach (var reservation in myReservations)
+                    {
+                        // The listbox rows follow the session list one to one, so a selected row index
+                        // is also the index into the session list.
+                        lstMyReservations.Items.Add(reservation.ToString());
+                    }
                 }
 
                 //disable certain buttons

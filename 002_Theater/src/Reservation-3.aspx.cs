@@ -13,6 +13,8 @@ namespace Theater
         private decimal zonePrice;
         private decimal discount;
         private decimal unitPrice;
+        // Mono's System.Web has no Page.UnobtrusiveValidationMode, which Page_Load sets.
+        public new UnobtrusiveValidationMode UnobtrusiveValidationMode { get; set; }
         protected void Page_Load(object sender, EventArgs e)
         {
 
@@ -197,9 +199,8 @@ namespace Theater
             chkMember.Checked = false;
             txtNoOfTickets.Text = string.Empty;
             //loop through all the labes in the page
-            foreach (Control ctrl in Controls)
+            foreach (Control ctrl in form1.Controls)
             {
-                // Only labels directly under the page are reached by this loop.
                 if (ctrl is Label)
                 {
                     Label lbl = (Label)ctrl;

@@ -15,6 +15,8 @@ namespace Theater
         private decimal zonePrice;
         private decimal discount;
         private decimal unitPrice;
+        // Mono's System.Web has no Page.UnobtrusiveValidationMode, which Page_Load sets.
+        public new UnobtrusiveValidationMode UnobtrusiveValidationMode { get; set; }
         protected void Page_Load(object sender, EventArgs e)
         {
 
@@ -253,10 +255,8 @@ namespace Theater
             chkMember.Checked = false;
             txtNoOfTickets.Text = string.Empty;
             //loop through all the labes in the page
-            foreach (Control ctrl in Controls)
+            foreach (Control ctrl in form1.Controls)
             {
-                // Only labels placed directly in the page control collection are cleared, not
-                // those inside containers.
                 if (ctrl is Label)
                 {
                     Label lbl = (Label)ctrl;

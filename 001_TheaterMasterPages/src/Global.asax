@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Theater_MasterPages.Global" Language="C#" %>
