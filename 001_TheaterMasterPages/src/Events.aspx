@@ -25,7 +25,7 @@
             </ItemTemplate>
         </asp:Repeater>
         <asp:SqlDataSource ID="SqlDataSource_Performance" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"
-            SelectCommand="SELECT * FROM [Performance] ORDER BY PerformanceName" />
+            SelectCommand="SELECT * FROM [Performance] ORDER BY [PerformanceName]" />
     </form>
 </body>
 </html>
