@@ -10,7 +10,8 @@ FASTCGI2_PORT=${FASTCGI2_PORT:-9082}
 DB_PORT=14330 # the port of the connection strings in both Web.config files
 run=$PWD/.run
 mkdir -p "$run"
-for pid in "$run"/*.pid; do [ -f "$pid" ] && kill "$(cat "$pid")" 2>/dev/null; rm -f "$pid"; done
+cat "$run"/*.pid 2>/dev/null | xargs -r kill 2>/dev/null || true
+rm -f "$run"/*.pid
 [ "$1" = stop ] && exit 0
 
 dotnet build Theater.slnx

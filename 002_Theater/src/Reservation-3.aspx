@@ -14,15 +14,15 @@
             <asp:RequiredFieldValidator ID="reqPerformance" runat="server" ControlToValidate="ddlPerformance" ErrorMessage="Choose a performance" />
         </p>
         <p>Date:
-            <asp:DropDownList ID="ddlDate" runat="server" DataSourceID="SqlDataSource_Dates" DataTextField="PerformDate" DataTextFormatString="{0:d}" DataValueField="PerformDate" />
+            <asp:DropDownList ID="ddlDate" runat="server" DataSourceID="SqlDataSource_DateList" DataTextField="PerformDate" DataTextFormatString="{0:d}" DataValueField="PerformDate" />
         </p>
         <asp:Calendar ID="calPerformDate" runat="server" OnDayRender="calPerformDate_DayRender" />
         <p>Zone:
             <asp:RadioButtonList ID="rblZones" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rblZones_SelectedIndexChanged">
                 <asp:ListItem>Suite</asp:ListItem>
-                <asp:ListItem>Prem&amp;Orch</asp:ListItem>
+                <asp:ListItem>Prem&Orch</asp:ListItem>
                 <asp:ListItem>Circle</asp:ListItem>
-                <asp:ListItem>Balc&amp;Gallery</asp:ListItem>
+                <asp:ListItem>Balc&Gallery</asp:ListItem>
             </asp:RadioButtonList>
             <asp:RequiredFieldValidator ID="reqZone" runat="server" ControlToValidate="rblZones" ErrorMessage="Choose a zone" />
         </p>
@@ -41,10 +41,11 @@
         <p>Unit price: <asp:Label ID="lblUnitPrice" runat="server" /></p>
         <asp:SqlDataSource ID="SqlDataSource_Performance" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"
             SelectCommand="SELECT * FROM [Performance] ORDER BY PerformanceName" />
-        <asp:SqlDataSource ID="SqlDataSource_Dates" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"
-            SelectCommand="Select * From PerformDate WHERE PerformanceId = @PerformanceId">
+        <asp:SqlDataSource ID="SqlDataSource_Dates" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>" />
+        <asp:SqlDataSource ID="SqlDataSource_DateList" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"
+            SelectCommand="SELECT * FROM [PerformDate] WHERE [PerformanceId] = @PerformanceId">
             <SelectParameters>
-                <asp:ControlParameter Name="PerformanceId" ControlID="ddlPerformance" PropertyName="SelectedValue" />
+                <asp:ControlParameter Name="PerformanceId" ControlID="ddlPerformance" PropertyName="SelectedValue" ConvertEmptyStringToNull="false" />
             </SelectParameters>
         </asp:SqlDataSource>
     </form>

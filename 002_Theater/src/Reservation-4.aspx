@@ -14,7 +14,7 @@
             <asp:RequiredFieldValidator ID="reqPerformance" runat="server" ControlToValidate="ddlPerformance" ErrorMessage="Choose a performance" />
         </p>
         <p>Date:
-            <asp:DropDownList ID="ddlDate" runat="server" DataSourceID="SqlDataSource_Dates" DataTextField="PerformDate" DataTextFormatString="{0:d}" DataValueField="PerformDate" />
+            <asp:DropDownList ID="ddlDate" runat="server" DataSourceID="SqlDataSource_DateList" DataTextField="PerformDate" DataTextFormatString="{0:d}" DataValueField="PerformDate" />
         </p>
         <asp:Calendar ID="calPerformDate" runat="server" OnDayRender="calPerformDate_DayRender" />
         <p>Zone:
@@ -37,10 +37,11 @@
         <p>Unit price: <asp:Label ID="lblUnitPrice" runat="server" /></p>
         <asp:SqlDataSource ID="SqlDataSource_Performance" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"
             SelectCommand="SELECT * FROM [Performance] ORDER BY PerformanceName" />
-        <asp:SqlDataSource ID="SqlDataSource_Dates" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"
-            SelectCommand="Select * From PerformDate WHERE PerformanceId = @PerformanceId">
+        <asp:SqlDataSource ID="SqlDataSource_Dates" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>" />
+        <asp:SqlDataSource ID="SqlDataSource_DateList" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"
+            SelectCommand="SELECT * FROM [PerformDate] WHERE [PerformanceId] = @PerformanceId">
             <SelectParameters>
-                <asp:ControlParameter Name="PerformanceId" ControlID="ddlPerformance" PropertyName="SelectedValue" />
+                <asp:ControlParameter Name="PerformanceId" ControlID="ddlPerformance" PropertyName="SelectedValue" ConvertEmptyStringToNull="false" />
             </SelectParameters>
         </asp:SqlDataSource>
         <asp:SqlDataSource ID="SqlDataSource_Zone" runat="server" ConnectionString="<%$ ConnectionStrings:TheaterConnectionString %>"

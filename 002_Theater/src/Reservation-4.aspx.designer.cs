@@ -40,6 +40,8 @@ namespace Theater
 
         protected global::System.Web.UI.WebControls.SqlDataSource SqlDataSource_Dates;
 
+        protected global::System.Web.UI.WebControls.SqlDataSource SqlDataSource_DateList;
+
         protected global::System.Web.UI.WebControls.SqlDataSource SqlDataSource_Zone;
     }
 }

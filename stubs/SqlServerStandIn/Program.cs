@@ -58,7 +58,7 @@ class SqlServerStandIn
                     Send(stream, Done(0x20, 0, 0));
             }
         }
-        catch (IOException) { }
+        catch (Exception) { } // the connection is dropped, the stand-in goes on
         finally { stream.Dispose(); }
     }
 
@@ -217,12 +217,12 @@ class SqlServerStandIn
                 }
             }
         }
-        catch (SqliteException e)
+        catch (Exception e) // as SQL Server does, an error in the statement goes back as an ERROR token
         {
             string text = e.Message;
             writer.Write((byte)0xAA);
             writer.Write((ushort)(14 + 2 * text.Length));
-            writer.Write(50000 + e.SqliteErrorCode);
+            writer.Write(50000);
             writer.Write(new byte[] { 1, 16 }); // state, class
             writer.Write((ushort)text.Length);
             writer.Write(Encoding.Unicode.GetBytes(text));
