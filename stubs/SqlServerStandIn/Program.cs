@@ -192,16 +192,15 @@ class SqlServerStandIn
                             writer.Write(Done(0x10, 0xC3, reader.RecordsAffected));
                             return output.ToArray();
                         }
-                        var types = new string[reader.FieldCount];
+                        var types = new byte[reader.FieldCount];
                         var scales = new int[reader.FieldCount];
                         writer.Write((byte)0x81);
                         writer.Write((ushort)reader.FieldCount);
                         for (int i = 0; i < reader.FieldCount; i++)
                         {
-                            types[i] = reader.GetDataTypeName(i).ToLowerInvariant();
                             writer.Write(0);
                             writer.Write((ushort)1); // nullable
-                            WriteType(writer, types[i], out scales[i]);
+                            types[i] = WriteType(writer, reader.GetDataTypeName(i).ToLowerInvariant(), out scales[i]);
                             writer.Write((byte)reader.GetName(i).Length);
                             writer.Write(Encoding.Unicode.GetBytes(reader.GetName(i)));
                         }
@@ -234,34 +233,38 @@ class SqlServerStandIn
     }
 
     // The TDS type of a column follows its declared type: int, decimal, datetime, binary, else nvarchar.
-    static void WriteType(BinaryWriter writer, string type, out int scale)
+    // Returns the TDS type, by which WriteValue writes the column's values.
+    static byte WriteType(BinaryWriter writer, string type, out int scale)
     {
         scale = 0;
+        byte[] info;
         if (type.Contains("int"))
-            writer.Write(new byte[] { 0x26, 4 });
+            info = new byte[] { 0x26, 4 };
         else if (type.StartsWith("dec") || type.StartsWith("num") || type.Contains("money"))
         {
             Match size = Regex.Match(type, @",\s*(\d+)");
             scale = size.Success ? int.Parse(size.Groups[1].Value) : type.Contains("money") ? 4 : 0;
-            writer.Write(new byte[] { 0x6A, 17, 38, (byte)scale });
+            info = new byte[] { 0x6A, 17, 38, (byte)scale };
         }
         else if (type.Contains("date"))
-            writer.Write(new byte[] { 0x6F, 8 });
+            info = new byte[] { 0x6F, 8 };
         else if (type.Contains("image") || type.Contains("binary") || type.Contains("blob"))
-            writer.Write(new byte[] { 0xA5, 0x40, 0x1F });
+            info = new byte[] { 0xA5, 0x40, 0x1F };
         else
-            writer.Write(new byte[] { 0xE7, 0x40, 0x1F, 0x09, 0x04, 0xD0, 0x00, 0x34 });
+            info = new byte[] { 0xE7, 0x40, 0x1F, 0x09, 0x04, 0xD0, 0x00, 0x34 };
+        writer.Write(info);
+        return info[0];
     }
 
-    static void WriteValue(BinaryWriter writer, string type, int scale, object value)
+    static void WriteValue(BinaryWriter writer, byte type, int scale, object value)
     {
-        if (type.Contains("int"))
+        if (type == 0x26) // INTN
         {
             writer.Write((byte)(value == null ? 0 : 4));
             if (value != null)
                 writer.Write(Convert.ToInt32(value));
         }
-        else if (type.StartsWith("dec") || type.StartsWith("num") || type.Contains("money"))
+        else if (type == 0x6A) // DECIMALN
         {
             writer.Write((byte)(value == null ? 0 : 17));
             if (value == null)
@@ -274,7 +277,7 @@ class SqlServerStandIn
             writer.Write(bits[2]);
             writer.Write(0);
         }
-        else if (type.Contains("date"))
+        else if (type == 0x6F) // DATETIMEN
         {
             writer.Write((byte)(value == null ? 0 : 8));
             if (value == null)
@@ -283,7 +286,7 @@ class SqlServerStandIn
             writer.Write((date.Date - new DateTime(1900, 1, 1)).Days);
             writer.Write((uint)Math.Round(date.TimeOfDay.TotalMilliseconds * 0.3));
         }
-        else
+        else // BIGVARBINARY, NVARCHAR
         {
             byte[] data = value == null ? null : value as byte[] ?? Encoding.Unicode.GetBytes(Convert.ToString(value, CultureInfo.InvariantCulture));
             writer.Write((ushort)(data == null ? 0xFFFF : data.Length));
