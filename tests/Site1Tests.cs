@@ -68,7 +68,7 @@ namespace Theater.Tests
         {
             var page = new Browser(Browser.Site1).Get("Reservation-5.aspx");
             Assert.False(page.Enabled("btnViewDetail"));
-            page.Choose("ddlPerformance", "1");
+            page.Choose("ddlPerformance", "1").Choose("ddlPerformance", "").Choose("ddlPerformance", "1");
             Assert.Equal("50", page.Text("lblBasePrice"));
             Assert.True(page.Enabled("btnViewDetail"));
             page.ShowMonth("calPerformDate", Hamlet);
@@ -108,6 +108,7 @@ namespace Theater.Tests
             Assert.False(page.Form.ContainsKey("rblZones") || page.Form.ContainsKey("chkMember"));
             Assert.Equal("", page.Form["txtNoOfTickets"]);
             Assert.All(new[] { "lblBasePrice", "lblZonePrice", "lblDiscount", "lblUnitPrice" }, label => Assert.Equal("", page.Text(label)));
+            Assert.Equal("60.0", page.Choose("ddlPerformance", "3").Text("lblUnitPrice"));
         }
 
         [Fact]
@@ -118,17 +119,20 @@ namespace Theater.Tests
             Book(page, "2", Cats, "3", "4");
             Assert.False(page.Enabled("btnRemove") || page.Enabled("btnChange"));
 
+            page.Choose("lstMyReservations", page.Options("lstMyReservations")[0]).Post("btnChange");
+            Assert.Equal("/Reservation-5.aspx?action=edit", page.Url.PathAndQuery);
+            Assert.Equal(("1", "1", "2", "50"), (page.Form["ddlPerformance"], page.Form["rblZones"], page.Form["txtNoOfTickets"], page.Text("lblBasePrice")));
+            page.Form["txtNoOfTickets"] = "5";
+            page.Post("btnContinue");
+            Assert.Matches("^Hamlet, .*Tickets: 5$", page.Options("lstMyReservations")[1]);
+            page.Choose("lstMyReservations", page.Options("lstMyReservations")[1]).Post("btnChange");
+            Assert.Equal(("50", "90.0"), (page.Text("lblBasePrice"), page.Text("lblUnitPrice")));
+            page.Post("btnContinue");
+
             page.Choose("lstMyReservations", page.Options("lstMyReservations")[0]);
             Assert.True(page.Enabled("btnRemove") && page.Enabled("btnChange"));
             page.Post("btnRemove").Post("btnRemove");
-            Assert.StartsWith("Cats,", Assert.Single(page.Options("lstMyReservations")));
-
-            page.Choose("lstMyReservations", page.Options("lstMyReservations")[0]).Post("btnChange");
-            Assert.Equal("/Reservation-5.aspx?action=edit", page.Url.PathAndQuery);
-            Assert.Equal(("2", "3", "4", "45"), (page.Form["ddlPerformance"], page.Form["rblZones"], page.Form["txtNoOfTickets"], page.Text("lblBasePrice")));
-            page.Form["txtNoOfTickets"] = "5";
-            page.Post("btnContinue");
-            Assert.Matches("^Cats, .*Tickets: 5$", Assert.Single(page.Options("lstMyReservations")));
+            Assert.StartsWith("Hamlet,", Assert.Single(page.Options("lstMyReservations")));
 
             Assert.Equal("Your reservation is confirmed!", page.Post("btnConfirm").Text("lblConfirm"));
         }

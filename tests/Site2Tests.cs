@@ -23,7 +23,7 @@ namespace Theater.Tests
         {
             var page = new Browser(Browser.Site2).Get("Reservation-3.aspx");
             Assert.Equal(new[] { "", "Cats", "Hamlet", "Swan Lake", "The Nutcracker" }, page.Options("ddlPerformance"));
-            page.Choose("ddlPerformance", "1");
+            page.Choose("ddlPerformance", "1").Choose("ddlPerformance", "").Choose("ddlPerformance", "1");
             Assert.Equal("50", page.Text("lblBasePrice"));
             Assert.Equal(new[] { "01/15/2027", "03/05/2027" }, page.Options("ddlDate"));
             page.ShowMonth("calPerformDate", Hamlet);
@@ -48,6 +48,7 @@ namespace Theater.Tests
             Assert.Equal(("", ""), (page.Form["ddlPerformance"], page.Form["txtNoOfTickets"]));
             Assert.False(page.Form.ContainsKey("rblZones") || page.Form.ContainsKey("chkMember"));
             Assert.All(new[] { "lblBasePrice", "lblZonePrice", "lblDiscount", "lblUnitPrice" }, label => Assert.Equal("", page.Text(label)));
+            Assert.Equal("60", page.Choose("ddlPerformance", "3").Text("lblUnitPrice"));
         }
 
         [Fact]
@@ -70,7 +71,8 @@ namespace Theater.Tests
         [Fact]
         public void Reservation4TakesZonePricesFromTheDatabaseAndListsTheBooking()
         {
-            var page = new Browser(Browser.Site2).Get("Reservation-4.aspx").Choose("ddlPerformance", "3").Choose("rblZones", "2");
+            var page = new Browser(Browser.Site2).Get("Reservation-4.aspx").Choose("ddlPerformance", "1").Check("chkMember", true).Choose("ddlPerformance", "");
+            page.Post("btnClear").Choose("ddlPerformance", "3").Choose("rblZones", "2");
             Assert.Equal(("25", "85"), (page.Text("lblZonePrice"), page.Text("lblUnitPrice")));
             page.Form["txtNoOfTickets"] = "2";
             page.Post("btnContinue");
@@ -98,6 +100,9 @@ namespace Theater.Tests
             page.Form["ddlDate"] = new DateTime(2027, 3, 5, 19, 30, 0).ToString("MM/dd/yyyy HH:mm:ss");
             page.Post("btnContinue");
             Assert.Matches("^Hamlet,   Date: 03/05/2027,", Assert.Single(page.Options("lstMyReservations")));
+            page.Choose("lstMyReservations", page.Options("lstMyReservations")[0]).Post("btnChange");
+            Assert.Equal(("50", "90"), (page.Text("lblBasePrice"), page.Text("lblUnitPrice")));
+            page.Post("btnContinue");
 
             page.Post("btnConfirm");
             Assert.Equal("Your reservation is confirmed!", page.Text("lblConfirm"));

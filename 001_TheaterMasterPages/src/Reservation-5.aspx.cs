@@ -44,6 +44,10 @@ namespace Theater_MasterPages {
                     lblZonePrice.Text = selectedRes.ZonePrice.ToString();
                     lblDiscount.Text = selectedRes.Discount.ToString();
                     lblUnitPrice.Text = selectedRes.UnitPrice.ToString();
+                    Session["BasePrice"] = selectedRes.BasePrice;
+                    Session["ZonePrice"] = selectedRes.ZonePrice;
+                    Session["Discount"] = selectedRes.Discount;
+                    Session["UnitPrice"] = selectedRes.UnitPrice;
                 }
 
                 // https://localhost:44353/Reservation-4.aspx?performanceId=606c4451-e54b-44ef-b4c9-4e770dfde35a
@@ -75,8 +79,10 @@ namespace Theater_MasterPages {
 
         protected void ComputeBasePrice()
         {
+            if (ddlPerformance.SelectedIndex == 0)
+                return;
             DataView data = (DataView)SqlDataSource_Performance.Select(DataSourceSelectArguments.Empty);
-            data.RowFilter = "PerformanceId = " + ddlPerformance.SelectedValue.ToString();
+            data.RowFilter = "PerformanceId = '" + ddlPerformance.SelectedValue.ToString() + "'";
             DataRowView drv = data[0];
             basePrice = (decimal)drv["BasePrice"];
             lblBasePrice.Text = basePrice.ToString();
@@ -196,6 +202,9 @@ namespace Theater_MasterPages {
             rblZones.SelectedIndex = -1;
             chkMember.Checked = false;
             txtNoOfTickets.Text = string.Empty;
+            Session["BasePrice"] = 0.0M;
+            Session["ZonePrice"] = 0.0M;
+            Session["Discount"] = 0.0M;
             foreach (Control ctl in form1.Controls)
             {
                 if (ctl is Label) 

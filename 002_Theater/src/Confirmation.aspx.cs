@@ -24,11 +24,11 @@ namespace Theater
                 // Total is tickets times unit price, for example 3 tickets at 55 give 165.
                 decimal totalCost = (decimal)noOfTickets * unitPrice;
                 string content = "Performance:      "
-                    + Server.HtmlEncode(performance.ToString())
+                    + Server.HtmlEncode(performance)
                     + "<br />Date:      "
                     + date.ToShortDateString()
                     + "<br />Zone:      "
-                    + Server.HtmlEncode(zone.ToString())
+                    + Server.HtmlEncode(zone)
                     + "<br />";
                 content += "Member?  "
                     + (isMember ? "Yes" : "No ")

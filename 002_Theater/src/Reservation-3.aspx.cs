@@ -68,12 +68,14 @@ namespace Theater
         }
         protected void ddlPerformance_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (ddlPerformance.SelectedIndex == 0)
+                return;
             DataView view = (DataView)SqlDataSource_Performance.
                 Select(DataSourceSelectArguments.Empty);
-            // The filter is built from the selected value, so it has to be a plain number; view[0]
+            // The filter is built from the selected value, quoted so that any identifier fits; view[0]
             // expects one matching row.
             view.RowFilter =
-                "PerformanceId = " + ddlPerformance.SelectedValue.ToString();
+                "PerformanceId = '" + ddlPerformance.SelectedValue.ToString() + "'";
             //select only performance records for the specified performance
 
             //retrieving the basePrice from the row in Dataview
@@ -198,6 +200,9 @@ namespace Theater
             rblZones.SelectedIndex = -1;
             chkMember.Checked = false;
             txtNoOfTickets.Text = string.Empty;
+            Session["BasePrice"] = decimal.Zero;
+            Session["ZonePrice"] = decimal.Zero;
+            Session["Discount"] = decimal.Zero;
             //loop through all the labes in the page
             foreach (Control ctrl in form1.Controls)
             {

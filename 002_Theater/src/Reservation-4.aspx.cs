@@ -38,8 +38,8 @@ namespace Theater
                 }
 
 
-                // The edit mode needs both the referrer path and action=edit; otherwise the price
-                // parts in session start from zero.
+                // The edit mode needs both the referrer path and action=edit; it takes the price parts
+                // in session from the booking, otherwise they start from zero.
                 if (previousPage == "/Confirmation-4.aspx"
                     && Request.QueryString["action"] == "edit")
                 {
@@ -68,6 +68,10 @@ namespace Theater
                     lblZonePrice.Text = singleRes.ZonePrice.ToString();
                     lblDiscount.Text = singleRes.Discount.ToString();
                     lblUnitPrice.Text = singleRes.UnitPrice.ToString();
+                    Session["BasePrice"] = singleRes.BasePrice;
+                    Session["ZonePrice"] = singleRes.ZonePrice;
+                    Session["Discount"] = singleRes.Discount;
+                    Session["UnitPrice"] = singleRes.UnitPrice;
 
                 }
                 else
@@ -88,12 +92,14 @@ namespace Theater
         }
         protected void ddlPerformance_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (ddlPerformance.SelectedIndex == 0)
+                return;
             DataView view = (DataView)SqlDataSource_Performance.
                 Select(DataSourceSelectArguments.Empty);
-            // The filter is built from the selected value, so it has to be a plain number; view[0]
+            // The filter is built from the selected value, quoted so that any identifier fits; view[0]
             // then expects exactly one matching row.
             view.RowFilter =
-                "PerformanceId = " + ddlPerformance.SelectedValue.ToString();
+                "PerformanceId = '" + ddlPerformance.SelectedValue.ToString() + "'";
             //select only performance records for the specified performance
 
             //retrieving the basePrice from the row in Dataview
@@ -254,6 +260,9 @@ namespace Theater
             rblZones.SelectedIndex = -1;
             chkMember.Checked = false;
             txtNoOfTickets.Text = string.Empty;
+            Session["BasePrice"] = decimal.Zero;
+            Session["ZonePrice"] = decimal.Zero;
+            Session["Discount"] = decimal.Zero;
             //loop through all the labes in the page
             foreach (Control ctrl in form1.Controls)
             {
