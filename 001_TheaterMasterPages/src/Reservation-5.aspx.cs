@@ -82,7 +82,7 @@ namespace Theater_MasterPages {
             if (ddlPerformance.SelectedIndex == 0)
                 return;
             DataView data = (DataView)SqlDataSource_Performance.Select(DataSourceSelectArguments.Empty);
-            data.RowFilter = "PerformanceId = '" + ddlPerformance.SelectedValue.ToString() + "'";
+            data.RowFilter = "PerformanceId = '" + ddlPerformance.SelectedValue + "'";
             DataRowView drv = data[0];
             basePrice = (decimal)drv["BasePrice"];
             lblBasePrice.Text = basePrice.ToString();
@@ -96,7 +96,7 @@ namespace Theater_MasterPages {
         protected void rblZones_SelectedIndexChanged(object sender, EventArgs e)
         {
             DataView data = (DataView) SqlDataSource_Zone.Select(DataSourceSelectArguments.Empty);
-            data.RowFilter = "ZoneId = " + rblZones.SelectedValue.ToString();
+            data.RowFilter = "ZoneId = " + rblZones.SelectedValue;
             DataRowView drv = data[0];
             zonePrice = (decimal)drv["ZonePrice"];
             lblZonePrice.Text = zonePrice.ToString();
@@ -114,7 +114,7 @@ namespace Theater_MasterPages {
                 SqlDataSource_Dates.SelectCommand
                     = "Select * From PerformDate WHERE PerformanceId = @PerformanceId";
                 SqlDataSource_Dates.SelectParameters.Clear();
-                SqlDataSource_Dates.SelectParameters.Add("PerformanceId", ddlPerformance.SelectedValue.ToString());
+                SqlDataSource_Dates.SelectParameters.Add("PerformanceId", ddlPerformance.SelectedValue);
 
                 DataView dView = (DataView)SqlDataSource_Dates.Select(DataSourceSelectArguments.Empty);
                 int rowNos = dView.Count;
@@ -134,7 +134,7 @@ namespace Theater_MasterPages {
 
         protected void btnViewDetail_Click(object sender, EventArgs e)
         {
-            String qsPerformId = ddlPerformance.SelectedValue.ToString();
+            String qsPerformId = ddlPerformance.SelectedValue;
             Response.Redirect("Events.aspx?qsPerformId=" + qsPerformId);
         }
 

@@ -22,7 +22,7 @@ namespace Theater
                 int noOfTickets = (int)Session["NoOfTickets"];
                 decimal unitPrice = (decimal)Session["UnitPrice"];
                 // Total is tickets times unit price, for example 3 tickets at 55 give 165.
-                decimal totalCost = (decimal)noOfTickets * unitPrice;
+                decimal totalCost = noOfTickets * unitPrice;
                 string content = "Performance:      "
                     + Server.HtmlEncode(performance)
                     + "<br />Date:      "

@@ -75,7 +75,7 @@ namespace Theater
             // The filter is built from the selected value, quoted so that any identifier fits; view[0]
             // expects one matching row.
             view.RowFilter =
-                "PerformanceId = '" + ddlPerformance.SelectedValue.ToString() + "'";
+                "PerformanceId = '" + ddlPerformance.SelectedValue + "'";
             //select only performance records for the specified performance
 
             //retrieving the basePrice from the row in Dataview
@@ -98,7 +98,7 @@ namespace Theater
         protected void rblZones_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Zone prices are fixed in code here; any other value leaves zonePrice at zero.
-            switch (rblZones.SelectedValue.ToString())
+            switch (rblZones.SelectedValue)
             {
                 case "Suite":
                     zonePrice = 40;
@@ -134,7 +134,7 @@ namespace Theater
                     + "PerformanceId = @PerformanceId";
                 SqlDataSource_Dates.SelectParameters.Clear();
                 SqlDataSource_Dates.SelectParameters.Add("PerformanceId",
-                    ddlPerformance.SelectedValue.ToString());
+                    ddlPerformance.SelectedValue);
                 DataView view = (DataView)SqlDataSource_Dates.
                     Select(DataSourceSelectArguments.Empty);
                 int count = view.Count;
@@ -203,7 +203,7 @@ namespace Theater
             Session["BasePrice"] = decimal.Zero;
             Session["ZonePrice"] = decimal.Zero;
             Session["Discount"] = decimal.Zero;
-            //loop through all the labes in the page
+            //loop through all the labels in the page
             foreach (Control ctrl in form1.Controls)
             {
                 if (ctrl is Label)

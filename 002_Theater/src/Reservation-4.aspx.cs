@@ -99,7 +99,7 @@ namespace Theater
             // The filter is built from the selected value, quoted so that any identifier fits; view[0]
             // then expects exactly one matching row.
             view.RowFilter =
-                "PerformanceId = '" + ddlPerformance.SelectedValue.ToString() + "'";
+                "PerformanceId = '" + ddlPerformance.SelectedValue + "'";
             //select only performance records for the specified performance
 
             //retrieving the basePrice from the row in Dataview
@@ -128,7 +128,7 @@ namespace Theater
             // Zone prices come from the database here, rather than the fixed switch used in
             // Reservation-3.
             view.RowFilter =
-                "ZoneId = " + rblZones.SelectedValue.ToString();
+                "ZoneId = " + rblZones.SelectedValue;
 
 
             DataRowView row = view[0];
@@ -156,7 +156,7 @@ namespace Theater
                     + "PerformanceId = @PerformanceId";
                 SqlDataSource_Dates.SelectParameters.Clear();
                 SqlDataSource_Dates.SelectParameters.Add("PerformanceId",
-                    ddlPerformance.SelectedValue.ToString());
+                    ddlPerformance.SelectedValue);
                 DataView view = (DataView)SqlDataSource_Dates.
                     Select(DataSourceSelectArguments.Empty);
                 int count = view.Count;
@@ -263,7 +263,7 @@ namespace Theater
             Session["BasePrice"] = decimal.Zero;
             Session["ZonePrice"] = decimal.Zero;
             Session["Discount"] = decimal.Zero;
-            //loop through all the labes in the page
+            //loop through all the labels in the page
             foreach (Control ctrl in form1.Controls)
             {
                 if (ctrl is Label)
