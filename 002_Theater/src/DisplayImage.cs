@@ -20,35 +20,33 @@ namespace Theater
 
             // A non numeric id makes Convert.ToInt32 throw, and a missing id raises an
             // ArgumentException.
-            int code;
+            int performanceId;
             if (context.Request.QueryString["id"] != null)
-                code = Convert.ToInt32(context.Request.QueryString["id"]);
+                performanceId = Convert.ToInt32(context.Request.QueryString["id"]);
             else
                 throw new ArgumentException("No parameter specified");
 
-            System.Drawing.Bitmap empImage =
-                ConvertToBitmap(ShowAlbumImage(code));
+            System.Drawing.Bitmap performanceImage =
+                ConvertToBitmap(GetPerformanceImage(performanceId));
 
             // A null bitmap means no row or a failed read, and then nothing is written to the
             // response.
-            if (empImage != null)
+            if (performanceImage != null)
             {
-                empImage.Save(context.Response.OutputStream,
+                performanceImage.Save(context.Response.OutputStream,
                     System.Drawing.Imaging.ImageFormat.Jpeg);
-                empImage.Dispose();
+                performanceImage.Dispose();
             }
         }
 
         //to convert from byte array to bitmap image
-        protected System.Drawing.Bitmap ConvertToBitmap(byte[] bmp)
+        protected System.Drawing.Bitmap ConvertToBitmap(byte[] imageData)
         {
-            if (bmp != null)
+            if (imageData != null)
             {
                 // The Bitmap type converter builds an image from the raw bytes of the stored file.
                 var tc = TypeDescriptor.GetConverter(typeof(System.Drawing.Bitmap));
-                System.Drawing.Bitmap emppic = (System.Drawing.Bitmap)tc.ConvertFrom(bmp);
-
-                return emppic;
+                return (System.Drawing.Bitmap)tc.ConvertFrom(imageData);
             }
             else
                 return null;
@@ -58,7 +56,7 @@ namespace Theater
         /// <summary>
         /// Returns the picture bytes of one performance, or null when the query fails.
         /// </summary>
-        public byte[] ShowAlbumImage(int picid)
+        public byte[] GetPerformanceImage(int picid)
         {
             string connectionString =
                          ConfigurationManager.ConnectionStrings["ImageConnectionString"].ConnectionString;
@@ -78,20 +76,20 @@ namespace Theater
                 // second fills an array of that length.
                 if (dr.Read())
                 {
-                    //Passing null as btye array will return length of image data
-                    seq = dr.GetBytes(0, 0, null, 0, int.MaxValue) - 1;
+                    //Passing null as byte array will return length of image data
+                    lastIndex = dr.GetBytes(0, 0, null, 0, int.MaxValue) - 1;
 
                     //set the length of byte array as length of image data
-                    empPic = new byte[seq + 1];
+                    imageBytes = new byte[lastIndex + 1];
 
-                    //retrival again and get data stored in  array
-                    //the 3rd paramete:byte array, not column array
-                    dr.GetBytes(0, 0, empPic, 0, empPic.Length);
+                    //retrieve again and get data stored in  array
+                    //the 3rd parameter:byte array, not column array
+                    dr.GetBytes(0, 0, imageBytes, 0, imageBytes.Length);
                     con.Close();
                 }
 
                 //returning the byte array
-                return empPic;
+                return imageBytes;
             }
             catch
             {
@@ -105,10 +103,10 @@ namespace Theater
 
 
         /// <summary>
-        /// Not reusable, because the handler keeps seq and empPic as instance fields between calls.
+        /// Not reusable, because the handler keeps lastIndex and imageBytes as instance fields between calls.
         /// </summary>
         public bool IsReusable { get { return false; } }
-        long seq = 0;
-        byte[] empPic = null;
+        long lastIndex = 0;
+        byte[] imageBytes = null;
     }
 }
