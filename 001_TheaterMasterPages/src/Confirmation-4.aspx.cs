@@ -40,9 +40,9 @@ namespace Theater_MasterPages {
             if (selectedIndex < 0)
                 return;
             lstMyReservations.Items.Remove(lstMyReservations.SelectedItem);
-            List<App_Code.Reservation> LocalReservations = (List<App_Code.Reservation>)Session["MyReservations"];
-            LocalReservations.RemoveAt(selectedIndex);
-            Session["MyReservations"] = LocalReservations;
+            List<App_Code.Reservation> localReservations = (List<App_Code.Reservation>)Session["MyReservations"];
+            localReservations.RemoveAt(selectedIndex);
+            Session["MyReservations"] = localReservations;
         }
 
         protected void lstMyReservations_SelectedIndexChanged(object sender, EventArgs e)

@@ -44,9 +44,9 @@ namespace Theater_MasterPages {
 
                 if (dRowView["Image"] != System.DBNull.Value)
                 {
-                    string ImageAsBase64 = "data:image/jpg;base64," + Convert.ToBase64String((byte[])dRowView["Image"]);
-                    Image imgPerformace = (e.Item.FindControl("imgPerformance") as Image);
-                    imgPerformace.ImageUrl = ImageAsBase64;
+                    string imageAsBase64 = "data:image/jpg;base64," + Convert.ToBase64String((byte[])dRowView["Image"]);
+                    Image imgPerformance = (e.Item.FindControl("imgPerformance") as Image);
+                    imgPerformance.ImageUrl = imageAsBase64;
                 }
                 else
                 {

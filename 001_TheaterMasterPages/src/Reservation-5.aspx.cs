@@ -28,7 +28,7 @@ namespace Theater_MasterPages {
                 }
                 ViewState["PreviousPageName"] = previousPageName;
 
-                //2.1: https://localhost:44353/Reservation-4.aspx?action=edit
+                // https://localhost:44353/Reservation-5.aspx?action=edit
                 if (previousPageName == "/Confirmation-4.aspx" && Request.QueryString["action"] == "edit")
                 {
                     List<App_Code.Reservation> myReservations = (List<App_Code.Reservation>)Session["MyReservations"];
@@ -50,7 +50,7 @@ namespace Theater_MasterPages {
                     Session["UnitPrice"] = selectedRes.UnitPrice;
                 }
 
-                // https://localhost:44353/Reservation-4.aspx?performanceId=606c4451-e54b-44ef-b4c9-4e770dfde35a
+                // https://localhost:44353/Reservation-5.aspx?performanceId=606c4451-e54b-44ef-b4c9-4e770dfde35a
                 else if ((Session["SourcePage"] != null && Session["SourcePage"].ToString() == "Events") && (Request.QueryString["performanceId"] != null))
                 {
                     string reservedPerformId = Request.QueryString["performanceId"];
